@@ -142,6 +142,12 @@ public partial class BusyOverlayContentControl : ContentControl, INotifyProperty
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
+    private void BusyController_OnBusyStateChanged(object d, global::System.EventArgs e)
+    {
+        IsBusy = (d as BusyController).IsBusy;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
     private void OnPropertyChanged(string d)
     {
         // With no subscribers, nothing is raised.

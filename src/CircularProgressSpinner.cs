@@ -248,14 +248,16 @@ public class CircularProgressSpinner : Control
             throw new XamlParseException(
                 "CircularProgressSpinner control doesn\\'t have 'part_PercentageTextBlock' field in template.");
         }
+        // Brings the parts to a Value set before the template was applied.
+        ValueChanged(this, default(DependencyPropertyChangedEventArgs));
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private static void ValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
         CircularProgressSpinner val = d as CircularProgressSpinner;
-        // Changes made before the template is applied are not animated. The arc and ValueInternal
-        // keep their old values (ValueInternal stays 0) until Value changes again.
+        // Changes made before the template is applied wait for OnApplyTemplate, which starts the
+        // same animation towards the Value held then.
         if (val != null && val.arc != null && val.percentageTextBlock != null)
         {
             // Value is treated as a fraction with no clamping. For example 0.25 gives 89.99975
