@@ -118,20 +118,20 @@ public partial class BusyOverlayContentControl : ContentControl, INotifyProperty
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    private void OnBusyControllerChanged(BusyController d, BusyController e)
+    private void OnBusyControllerChanged(BusyController oldController, BusyController newController)
     {
         // Detach from the old controller first, or a replaced controller would keep driving this
         // control alongside the new one.
-        if (d != null)
+        if (oldController != null)
         {
-            d.BusyStateChanged -= BusyController_OnBusyStateChanged;
+            oldController.BusyStateChanged -= BusyController_OnBusyStateChanged;
         }
-        if (e != null)
+        if (newController != null)
         {
-            e.BusyStateChanged += BusyController_OnBusyStateChanged;
+            newController.BusyStateChanged += BusyController_OnBusyStateChanged;
             // Take the controller's current state now rather than waiting for its next
             // BusyStateChanged.
-            IsBusy = e.IsBusy;
+            IsBusy = newController.IsBusy;
         }
         else
         {
@@ -142,18 +142,18 @@ public partial class BusyOverlayContentControl : ContentControl, INotifyProperty
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    private void BusyController_OnBusyStateChanged(object d, global::System.EventArgs e)
+    private void BusyController_OnBusyStateChanged(object sender, global::System.EventArgs e)
     {
-        IsBusy = (d as BusyController).IsBusy;
+        IsBusy = (sender as BusyController).IsBusy;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    private void OnPropertyChanged(string d)
+    private void OnPropertyChanged(string propertyName)
     {
         // With no subscribers, nothing is raised.
         if (propertyChanged != null)
         {
-            propertyChanged(this, new PropertyChangedEventArgs(d));
+            propertyChanged(this, new PropertyChangedEventArgs(propertyName));
         }
     }
 

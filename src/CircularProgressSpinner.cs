@@ -255,37 +255,37 @@ public class CircularProgressSpinner : Control
     [MethodImpl(MethodImplOptions.NoInlining)]
     private static void ValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
-        CircularProgressSpinner val = d as CircularProgressSpinner;
+        CircularProgressSpinner spinner = d as CircularProgressSpinner;
         // Changes made before the template is applied wait for OnApplyTemplate, which starts the
         // same animation towards the Value held then.
-        if (val != null && val.arc != null && val.percentageTextBlock != null)
+        if (spinner != null && spinner.arc != null && spinner.percentageTextBlock != null)
         {
             // Value is treated as a fraction with no clamping. For example 0.25 gives 89.99975
             // degrees and 1.0 gives 359.999, just short of a full turn. Values above 1 or below 0
             // go past these bounds.
-            DoubleAnimation val2 = new DoubleAnimation
+            DoubleAnimation angleAnimation = new DoubleAnimation
             {
-                To = val.Value * 359.999, Duration = new Duration(TimeSpan.FromSeconds(0.3))
+                To = spinner.Value * 359.999, Duration = new Duration(TimeSpan.FromSeconds(0.3))
             };
             // No From is set, so each animation starts from the current animated value. A change
             // arriving mid-animation therefore continues from the current position instead of
             // jumping back.
-            DoubleAnimation val3 = new DoubleAnimation
+            DoubleAnimation valueAnimation = new DoubleAnimation
             {
-                To = val.Value,
+                To = spinner.Value,
                 Duration = new Duration(TimeSpan.FromSeconds(0.3))
             };
-            Storyboard.SetTarget(val2, val.arc);
-            Storyboard.SetTarget(val3, val);
-            Storyboard.SetTargetProperty(val2,
+            Storyboard.SetTarget(angleAnimation, spinner.arc);
+            Storyboard.SetTarget(valueAnimation, spinner);
+            Storyboard.SetTargetProperty(angleAnimation,
                 new PropertyPath(Arc.AngleProperty));
-            Storyboard.SetTargetProperty(val3, new PropertyPath(ValueInternalProperty));
+            Storyboard.SetTargetProperty(valueAnimation, new PropertyPath(ValueInternalProperty));
             // A new storyboard is started on every change and both animations run together. The
             // default HoldEnd fill keeps the final values, so a later direct set of ValueInternal
             // or the arc angle stays hidden behind the held animation.
             new Storyboard
             {
-                Children = { val3, val2 }
+                Children = { valueAnimation, angleAnimation }
             }.Begin();
         }
     }

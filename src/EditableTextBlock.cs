@@ -50,10 +50,10 @@ namespace caltevia.Common.WPF.Controls.Dev
             }
         }
 
-        private void IsEditablePropertyChanged(bool d)
+        private void IsEditablePropertyChanged(bool isEditable)
         {
             var textBox = this;
-            if (d)
+            if (isEditable)
             {
                 textBox.Focusable = true;
                 textBox.IsReadOnly = false;
@@ -93,9 +93,9 @@ namespace caltevia.Common.WPF.Controls.Dev
             }
         }
 
-        private void OnMouseDownOutsideCapturedElement(object d, MouseButtonEventArgs e)
+        private void OnMouseDownOutsideCapturedElement(object sender, MouseButtonEventArgs e)
         {
-            ((EditableTextBlock)d).IsEditable = false;
+            ((EditableTextBlock)sender).IsEditable = false;
         }
 
         protected override void OnKeyDown(KeyEventArgs e)

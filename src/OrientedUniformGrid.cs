@@ -26,10 +26,10 @@ namespace caltevia.Common.WPF.Controls.Dev
             DefaultStyleKeyProperty.OverrideMetadata(typeof(OrientedUniformGrid), new FrameworkPropertyMetadata(typeof(OrientedUniformGrid)));
         }
 
-        internal static bool IsValidOrientation(object d)
+        internal static bool IsValidOrientation(object value)
         {
-            var value = (Orientation)d;
-            return value == Orientation.Horizontal || value == Orientation.Vertical;
+            var orientation = (Orientation)value;
+            return orientation == Orientation.Horizontal || orientation == Orientation.Vertical;
         }
 
         public Orientation Orientation
@@ -52,7 +52,7 @@ namespace caltevia.Common.WPF.Controls.Dev
                         var offset = rect.Width;
                         // Comparing against width minus one wraps the last cell despite
                         // floating-point rounding in the summed offsets.
-                        var num = arrangeSize.Width - 1;
+                        var wrapAt = arrangeSize.Width - 1;
                         rect.X += rect.Width * FirstColumn;
 
                         foreach (UIElement element in InternalChildren)
@@ -63,7 +63,7 @@ namespace caltevia.Common.WPF.Controls.Dev
                             if (element.Visibility != Visibility.Collapsed)
                             {
                                 rect.X += offset;
-                                if (rect.X >= num)
+                                if (rect.X >= wrapAt)
                                 {
                                     rect.Y += rect.Height;
                                     rect.X = 0.0;
@@ -78,7 +78,7 @@ namespace caltevia.Common.WPF.Controls.Dev
                         // Vertical fill runs down a column, then moves to the top of the next one;
                         // FirstColumn is not applied here.
                         var offsetVertical = rect.Height;
-                        var numVertical = arrangeSize.Height - 1;
+                        var wrapAtVertical = arrangeSize.Height - 1;
 
                         foreach (UIElement element in InternalChildren)
                         {
@@ -86,7 +86,7 @@ namespace caltevia.Common.WPF.Controls.Dev
                             if (element.Visibility != Visibility.Collapsed)
                             {
                                 rect.Y += offsetVertical;
-                                if (rect.Y >= numVertical)
+                                if (rect.Y >= wrapAtVertical)
                                 {
                                     rect.X += rect.Width;
                                     rect.Y = 0.0;
