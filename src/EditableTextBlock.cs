@@ -52,44 +52,43 @@ namespace caltevia.Common.WPF.Controls.Dev
 
         private void IsEditablePropertyChanged(bool isEditable)
         {
-            var textBox = this;
             if (isEditable)
             {
-                textBox.Focusable = true;
-                textBox.IsReadOnly = false;
-                textBox.Focus();
-                textBox.SelectAll();
+                Focusable = true;
+                IsReadOnly = false;
+                Focus();
+                SelectAll();
 
                 // Text and confirm flag are reset on every entry so Escape restores this session's
                 // starting text only.
-                textBox.m_initialText = textBox.Text;
-                textBox.m_confirm = true;
+                m_initialText = Text;
+                m_confirm = true;
 
                 // Subtree capture lets a click anywhere outside the control end editing through
                 // the handler below.
-                Mouse.Capture(textBox, CaptureMode.SubTree);
-                Mouse.AddPreviewMouseDownOutsideCapturedElementHandler(textBox, OnMouseDownOutsideCapturedElement);
+                Mouse.Capture(this, CaptureMode.SubTree);
+                Mouse.AddPreviewMouseDownOutsideCapturedElementHandler(this, OnMouseDownOutsideCapturedElement);
             }
             else
             {
                 // Only Escape sets the flag to false, so every other way out keeps the edited
                 // text.
-                if (!textBox.m_confirm)
+                if (!m_confirm)
                 {
-                    textBox.Text = textBox.m_initialText;
+                    Text = m_initialText;
                 }
 
                 // Toggling IsEnabled drops keyboard focus from the box before it becomes
                 // unfocusable again.
-                textBox.IsEnabled = false;
-                textBox.IsEnabled = true;
-                textBox.Focusable = false;
-                textBox.IsReadOnly = true;
+                IsEnabled = false;
+                IsEnabled = true;
+                Focusable = false;
+                IsReadOnly = true;
 
-                Mouse.RemovePreviewMouseDownOutsideCapturedElementHandler(textBox, OnMouseDownOutsideCapturedElement);
+                Mouse.RemovePreviewMouseDownOutsideCapturedElementHandler(this, OnMouseDownOutsideCapturedElement);
                 // Handler is removed before capture is released so later outside clicks do
                 // nothing.
-                textBox.ReleaseMouseCapture();
+                ReleaseMouseCapture();
             }
         }
 
