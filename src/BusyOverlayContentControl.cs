@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows;
@@ -19,7 +20,8 @@ public partial class BusyOverlayContentControl : ContentControl, INotifyProperty
 
     public static readonly DependencyProperty CanCancelProperty;
 
-    private PropertyChangedEventHandler propertyChanged;
+    [method: MethodImpl(MethodImplOptions.NoInlining)]
+    public event PropertyChangedEventHandler PropertyChanged;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     static BusyOverlayContentControl()
@@ -142,7 +144,7 @@ public partial class BusyOverlayContentControl : ContentControl, INotifyProperty
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    private void BusyController_OnBusyStateChanged(object sender, global::System.EventArgs e)
+    private void BusyController_OnBusyStateChanged(object sender, EventArgs e)
     {
         IsBusy = (sender as BusyController).IsBusy;
     }
@@ -151,42 +153,9 @@ public partial class BusyOverlayContentControl : ContentControl, INotifyProperty
     private void OnPropertyChanged(string propertyName)
     {
         // With no subscribers, nothing is raised.
-        if (propertyChanged != null)
+        if (PropertyChanged != null)
         {
-            propertyChanged(this, new PropertyChangedEventArgs(propertyName));
-        }
-    }
-
-    public event PropertyChangedEventHandler PropertyChanged
-    {
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        add
-        {
-            // Lock-free subscribe: retry until no concurrent add or remove replaced the field
-            // between the read and the CompareExchange.
-            PropertyChangedEventHandler propertyChangedEventHandler = propertyChanged;
-            PropertyChangedEventHandler propertyChangedEventHandler2;
-            do
-            {
-                propertyChangedEventHandler2 = propertyChangedEventHandler;
-                PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)global::System.Delegate.Combine(propertyChangedEventHandler2, value);
-                propertyChangedEventHandler = global::System.Threading.Interlocked.CompareExchange(ref propertyChanged, value2, propertyChangedEventHandler2);
-            }
-            while (propertyChangedEventHandler != propertyChangedEventHandler2);
-        }
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        remove
-        {
-            // Same retry pattern as add, using Delegate.Remove.
-            PropertyChangedEventHandler propertyChangedEventHandler = propertyChanged;
-            PropertyChangedEventHandler propertyChangedEventHandler2;
-            do
-            {
-                propertyChangedEventHandler2 = propertyChangedEventHandler;
-                PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)global::System.Delegate.Remove(propertyChangedEventHandler2, value);
-                propertyChangedEventHandler = global::System.Threading.Interlocked.CompareExchange(ref propertyChanged, value2, propertyChangedEventHandler2);
-            }
-            while (propertyChangedEventHandler != propertyChangedEventHandler2);
+            PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
         }
     }
 }
